@@ -43,6 +43,7 @@ namespace SyteNor
         bool SinglePST;
         TreeView TreeViewMail = new TreeView();
         Thread ExportingThread;
+        PersonalStorage PstOut;
 
         char[] ic = new char[] { '\\', '/', ':', '*', '?', '"', '<', '>', '|', '[', ']', '^', '`', '~' };
 
@@ -195,7 +196,7 @@ namespace SyteNor
             {
                 if (SinglePST)
                 {
-                    using (PersonalStorage PstOut = PersonalStorage.Create(DestinationPath + "/Combined PST File" + DateTime.Now.ToLongTimeString().Replace(":", "").Replace("/", "") + ".pst", FileFormatVersion.Unicode))
+                    using (PstOut = PersonalStorage.Create(DestinationPath + "/Combined PST File" + DateTime.Now.ToLongTimeString().Replace(":", "").Replace("/", "") + ".pst", FileFormatVersion.Unicode))
                     {
                         PstOut.Store.ChangeDisplayName("Raldenor");
 
@@ -285,7 +286,7 @@ namespace SyteNor
 
                         if (Selected)
                         {
-                            using (PersonalStorage PstOut = PersonalStorage.Create(DestinationPath + "/" + Path.GetFileNameWithoutExtension(Node.Name) + "-Selected Folders" + DateTime.Now.ToLongTimeString().Replace(":", "").Replace("/", "") + ".pst", FileFormatVersion.Unicode))
+                            using (PstOut = PersonalStorage.Create(DestinationPath + "/" + Path.GetFileNameWithoutExtension(Node.Name) + "-Selected Folders" + DateTime.Now.ToLongTimeString().Replace(":", "").Replace("/", "") + ".pst", FileFormatVersion.Unicode))
                             {
                                 PstOut.Store.ChangeDisplayName(Path.GetFileNameWithoutExtension(Node.Name));
 
@@ -2126,35 +2127,35 @@ namespace SyteNor
 
                     if (folderName == "Deleted Items")
                     {
-                        Folder = PST.RootFolder.GetSubFolder(folderName);
+                        Folder = PstOut.RootFolder.GetSubFolder(folderName);
                     }
                     else if (folderName == "Calendar" || folderName == "Calendar (This computer only)")
                     {
-                        Folder = PST.CreatePredefinedFolder("Calendar", StandardIpmFolder.Appointments);
+                        Folder = PstOut.CreatePredefinedFolder("Calendar", StandardIpmFolder.Appointments);
                     }
                     else if (folderName == "Birthdays")
                     {
-                        Folder = PST.CreatePredefinedFolder("Birthdays", StandardIpmFolder.Appointments);
+                        Folder = PstOut.CreatePredefinedFolder("Birthdays", StandardIpmFolder.Appointments);
                     }
                     else if (folderName.Contains("Holidays"))
                     {
-                        Folder = PST.CreatePredefinedFolder(folderName, StandardIpmFolder.Appointments);
+                        Folder = PstOut.CreatePredefinedFolder(folderName, StandardIpmFolder.Appointments);
                     }
                     else if (folderName.Contains("Contacts"))
                     {
-                        Folder = PST.CreatePredefinedFolder("Contacts", StandardIpmFolder.Contacts);
+                        Folder = PstOut.CreatePredefinedFolder("Contacts", StandardIpmFolder.Contacts);
                     }
                     else if (folderName.Contains("Tasks"))
                     {
-                        Folder = PST.CreatePredefinedFolder("Tasks", StandardIpmFolder.Tasks);
+                        Folder = PstOut.CreatePredefinedFolder("Tasks", StandardIpmFolder.Tasks);
                     }
                     else if (folderName.Contains("Notes"))
                     {
-                        Folder = PST.CreatePredefinedFolder("Notes", StandardIpmFolder.Notes);
+                        Folder = PstOut.CreatePredefinedFolder("Notes", StandardIpmFolder.Notes);
                     }
                     else if (folderName.Contains("Journal"))
                     {
-                        Folder = PST.CreatePredefinedFolder("Journal", StandardIpmFolder.Journal);
+                        Folder = PstOut.CreatePredefinedFolder("Journal", StandardIpmFolder.Journal);
                     }
                     else
                     {
