@@ -644,7 +644,7 @@ namespace SyteNor
                     this.saveFileDialog.FileName = file;
                     if (this.saveFileDialog.ShowDialog() == DialogResult.OK)
                     {
-                        EmailMsg.Save(AppendFileNumberIfExists(this.saveFileDialog.FileName + ".mhtml", ".mhtml"), Aspose.Email.Mail.SaveOptions.DefaultHtml);
+                        EmailMsg.Save(AppendFileNumberIfExists(this.saveFileDialog.FileName + ".mhtml", ".mhtml"), Aspose.Email.Mail.SaveOptions.DefaultMhtml);
                     }
                 }
                 else
