@@ -188,6 +188,10 @@ namespace SyteNor
             this.btnCancel.UseVisualStyleBackColor = false;
             this.btnCancel.Click += new System.EventHandler(this.BtnCancel_Click);
             // 
+            // saveFileDialog
+            // 
+            this.saveFileDialog.AddExtension = false;
+            // 
             // imageListMail
             // 
             this.imageListMail.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("imageListMail.ImageStream")));
