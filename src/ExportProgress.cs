@@ -2745,7 +2745,7 @@ namespace SyteNor
                     SaveAs(message, DestinationPath + "/" + (" (" + message.DeliveryTime.ToString("d").Replace('/', '-') + ") " + sender + "-" + subject).Replace(":", "-"), Format);
                     break;
                 case "Date(YYYY-MM-DD)+From+Subject":
-                    SaveAs(message, DestinationPath + "/" + (" (" + message.DeliveryTime.ToString("s").Substring(0, 10) + ") " + sender + subject).Replace(":", "-"), Format);
+                    SaveAs(message, DestinationPath + "/" + (" (" + message.DeliveryTime.ToString("s").Substring(0, 10) + ") " + sender + "-" + subject).Replace(":", "-"), Format);
                     break;
                 default:
                     SaveAs(message, DestinationPath + "/" + (subject + " (" + message.DeliveryTime.ToString("d").Replace('/', '-') + ")").Replace(":", "-"), Format);
