@@ -166,6 +166,17 @@ namespace SyteNor.Tests
             File.Copy(Path.Combine(dir, "stubs/sample/sample.pst"), Sample);
         }
 
+        /// <summary>A storage with one Inbox of that many messages, each with its own subject.</summary>
+        public string Big(int count)
+        {
+            string path = Path.Combine(Folder, "big.pst");
+            File.WriteAllText(path, "<storage name=\"big\"><folder name=\"\" class=\"IPF.Note\" id=\"r\"><folder name=\"Inbox\" class=\"IPF.Note\" id=\"i\">"
+                + string.Concat(Enumerable.Range(1, count).Select(i => "<item class=\"IPM.Note\"><p n=\"Subject\">Message " + i + "</p><p n=\"DisplayTo\">Bob</p>"
+                    + "<p n=\"SenderName\">Ann</p><p n=\"Body\">Text " + i + "</p><p n=\"DeliveryTime\">2024-01-01T00:00:00</p></item>"))
+                + "</folder></folder></storage>");
+            return path;
+        }
+
         public string Out(string name)
         {
             return Directory.CreateDirectory(Path.Combine(Folder, name)).FullName;
