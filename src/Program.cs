@@ -88,7 +88,10 @@ namespace SyteNor
             bool demo = true;
             if (words.Count >= 2 && words[0] == "search")
             {
-                new SearchMails(BuildTree(words.Skip(1)), demo).ShowDialog();
+                using (SearchMails search = new SearchMails(BuildTree(words.Skip(1)), demo))
+                {
+                    search.ShowDialog();
+                }
                 return 0;
             }
             if (words.Count < 4 || words[0] != "export" || !Formats.Contains(words[1]))
@@ -126,8 +129,11 @@ namespace SyteNor
                 options.TryGetValue("--naming", out string naming);
                 export = new ExportProgress(tree, naming, destination, format, dateFilter, from, to, null, createLogs, logFilePath, demo);
             }
-            export.ShowDialog();
-            return export.Error ? 1 : 0;
+            using (export)
+            {
+                export.ShowDialog();
+                return export.Error ? 1 : 0;
+            }
         }
 
         static int ShowUsage()

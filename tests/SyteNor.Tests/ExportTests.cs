@@ -22,17 +22,26 @@ namespace SyteNor.Tests
             DialogResult result = DialogResult.None;
             Ui.Run(u =>
             {
-                ExportProgress form = make();
-                if (onLoad != null) form.Load += (s, e) => onLoad(form);
-                result = form.ShowDialog();
+                using (ExportProgress form = make())
+                {
+                    if (onLoad != null) form.Load += (s, e) => onLoad(form);
+                    result = form.ShowDialog();
+                }
             }, handler);
             return result;
         }
 
-        /// <summary>Waits until the export has written its first log line and shown its first folder.</summary>
-        static void Started(ExportProgress form)
+        /// <summary>
+        /// Waits, without pumping messages, until the export thread has written its first log line, its
+        /// only one before the end.
+        /// </summary>
+        static void Started(string logs)
         {
-            Ui.Until(() => Ui.Get<Label>(form, "labelProgress").Text != "Exporting...");
+            string folder = Path.Combine(logs, "Raldenor");
+            while (!Directory.Exists(folder) || !Directory.GetFiles(folder).Any(f => new FileInfo(f).Length > 0))
+            {
+                System.Threading.Thread.Sleep(1);
+            }
         }
 
         string Files(string format, string naming = "Subject", bool filter = false, string log = null, bool demo = false, string file = null)
@@ -262,18 +271,20 @@ namespace SyteNor.Tests
         {
             string logs = work.Out("logs");
             string folder = work.Out("paused");
-            Assert.Equal(DialogResult.OK, Run(() => new ExportProgress(work.Tree(), "Subject", folder, "eml", false, DateTime.MinValue, DateTime.MinValue, null, true, logs, false), form =>
+            string big = work.Big(1000);
+            Assert.Equal(DialogResult.OK, Run(() => new ExportProgress(work.Tree(true, big), "Subject", folder, "eml", false, DateTime.MinValue, DateTime.MinValue, null, true, logs, false), form =>
             {
-                Started(form);
+                Started(logs);
                 Ui.Click(form, "BtnPause_Click");
                 Assert.Equal("Resume", Ui.Get<Button>(form, "btnPause").Text);
+                int written = Workspace.Files(folder).Count;
                 System.Threading.Thread.Sleep(300);
                 Application.DoEvents();
-                Assert.False(Directory.Exists(Path.Combine(folder, "sample", "Tasks")));
+                Assert.Equal(written, Workspace.Files(folder).Count);
                 Ui.Click(form, "BtnPause_Click");
                 Assert.Equal("Pause", Ui.Get<Button>(form, "btnPause").Text);
             }));
-            Assert.Equal(13, Workspace.Files(folder).Count);
+            Assert.Equal(1000, Workspace.Files(folder).Count);
             string log = File.ReadAllText(Directory.GetFiles(Path.Combine(logs, "Raldenor")).Single());
             Assert.Contains("Paused by User!", log);
             Assert.Contains("Resumed by User!", log);
@@ -283,11 +294,12 @@ namespace SyteNor.Tests
         public void Network_loss_pauses_and_its_return_resumes()
         {
             string logs = work.Out("logs");
+            string big = work.Big(1000);
             ConstructorInfo args = typeof(System.Net.NetworkInformation.NetworkAvailabilityEventArgs).GetConstructors(BindingFlags.Instance | BindingFlags.NonPublic).Single();
             List<string> states = new List<string>();
-            DialogResult result = Run(() => new ExportProgress(work.Tree(), "Subject", work.Out("eml"), "eml", false, DateTime.MinValue, DateTime.MinValue, null, true, logs, false), form =>
+            DialogResult result = Run(() => new ExportProgress(work.Tree(true, big), "Subject", work.Out("eml"), "eml", false, DateTime.MinValue, DateTime.MinValue, null, true, logs, false), form =>
             {
-                Started(form);
+                Started(logs);
                 Ui.Call(form, "AvailabilityChanged", null, args.Invoke(new object[] { false }));
                 states.Add(Ui.Get<Button>(form, "btnPause").Text);
                 Ui.Call(form, "AvailabilityChanged", null, args.Invoke(new object[] { true }));

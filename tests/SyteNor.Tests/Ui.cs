@@ -33,6 +33,11 @@ namespace SyteNor.Tests
                     timer.Start();
                     try { body(ui); }
                     catch (Exception ex) { failure = ex; }
+                    // Dialogs first: a window finalized later while its owner is gone breaks the drawing library.
+                    foreach (Form form in ui.Dialogs.Concat(Application.OpenForms.Cast<Form>()).ToList())
+                    {
+                        form.Dispose();
+                    }
                 }
             });
             thread.SetApartmentState(ApartmentState.STA);
