@@ -67,7 +67,7 @@ namespace SyteNor.Tests
             return folder.DisplayName + ":" + folder.ContentCount + (folder.HasSubFolders ? "[" + string.Join(",", subFolders) + "]" : "");
         }
 
-        static readonly string SampleFolders = "Calendar:2,Contacts:2,Deleted Items:1,Inbox:3[Projects:1],Notes:1,Sent Items:2,Tasks:1";
+        static readonly string SampleFolders = "Calendar:2,Contacts:2,Deleted Items:1,Inbox:3[Projects:1],Notes:1,Personal:1,Sent Items:2,Tasks:1";
 
         [Fact]
         public void Pst_per_file_copies_every_folder_and_leaves_the_source_as_it_was()
@@ -94,7 +94,7 @@ namespace SyteNor.Tests
             Assert.StartsWith("Combined PST File", Path.GetFileName(made));
             using (PersonalStorage pst = PersonalStorage.FromFile(made))
             {
-                Assert.Equal(":0[Calendar:4,Contacts:4,Deleted Items:2,Notes:2,Tasks:2,sample:0[Inbox:3[Projects:1],Sent Items:2],second:0[Inbox:3[Projects:1],Sent Items:2]]",
+                Assert.Equal(":0[Calendar:4,Contacts:4,Deleted Items:2,Notes:2,Tasks:2,sample:0[Inbox:3[Projects:1],Personal:1,Sent Items:2],second:0[Inbox:3[Projects:1],Personal:1,Sent Items:2]]",
                     Describe(pst.RootFolder));
             }
         }
@@ -136,7 +136,7 @@ namespace SyteNor.Tests
             string folder = Files(format);
             string[] names = { "Calendar/Calendar/Dentist.ics", "Calendar/Calendar/Team meeting.ics", "Contacts/Contacts/Alice Walker.vcf", "Contacts/Contacts/Carol King.vcf",
                 "Deleted Items/Spring newsletter.X", "Inbox/Lunch on Friday-.X", "Inbox/Meeting notes.X", "Inbox/Projects/Project kickoff.X", "Inbox/Quarterly report.X",
-                "Notes/Wi-Fi password.X", "Sent Items/Minutes- budget review f.X", "Sent Items/Re- Lunch on Friday-.X", "Tasks/Renew passport.X" };
+                "Notes/Wi-Fi password.X", "Personal/Parking permit.X", "Sent Items/Minutes- budget review f.X", "Sent Items/Re- Lunch on Friday-.X", "Tasks/Renew passport.X" };
             Assert.Equal(names.Select(n => "sample/" + n.Replace(".X", "." + format)), Workspace.Files(folder));
             string report = Path.Combine(folder, "sample/Inbox/Quarterly report." + format);
             Assert.Contains(content, format == "msg" ? new MsgReader.Outlook.Storage.Message(report).Subject : File.ReadAllText(report));
@@ -216,7 +216,7 @@ namespace SyteNor.Tests
         {
             string folder = Files("smbox");
             string mbox = Directory.GetFiles(Path.Combine(folder, "sample"), "sample*.mbox").Single();
-            Assert.Equal(13, Mbox(mbox).Count);
+            Assert.Equal(14, Mbox(mbox).Count);
             Assert.Contains("\n>From now on we meet on Mondays.", File.ReadAllText(mbox));
         }
 
@@ -225,7 +225,7 @@ namespace SyteNor.Tests
         {
             string folder = Files("dmbox");
             Assert.Equal(new[] { "sample/Calendar/Dentist.ics", "sample/Calendar/Team meeting.ics", "sample/Contacts/Alice Walker.vcf", "sample/Contacts/Carol King.vcf",
-                "sample/Deleted Items.mbox", "sample/Inbox.mbox", "sample/Inbox.sbd/Projects.mbox", "sample/Sent Items.mbox" }, Workspace.Files(folder));
+                "sample/Deleted Items.mbox", "sample/Inbox.mbox", "sample/Inbox.sbd/Projects.mbox", "sample/Personal.mbox", "sample/Sent Items.mbox" }, Workspace.Files(folder));
             Assert.Equal(new[] { "Quarterly report", "Lunch on Friday?", "Meeting notes" }, Mbox(Path.Combine(folder, "sample/Inbox.mbox")).Select(m => m.Subject));
         }
 

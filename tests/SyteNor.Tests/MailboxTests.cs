@@ -32,7 +32,7 @@ namespace SyteNor.Tests
 
         static readonly string[] Folders = { "Calendar/Dentist.eml", "Calendar/Team meeting.eml", "Contacts/Alice Walker.eml", "Contacts/Carol King.eml",
             "Deleted Items/Spring newsletter.eml", "Inbox/Lunch on Friday_.eml", "Inbox/Meeting notes.eml", "Inbox/Projects/Project kickoff.eml",
-            "Inbox/Quarterly report.eml", "Notes/Wi-Fi password.eml", "Sent Items/Minutes_ budget review for the second quarter.eml",
+            "Inbox/Quarterly report.eml", "Notes/Wi-Fi password.eml", "Personal/Parking permit.eml", "Sent Items/Minutes_ budget review for the second quarter.eml",
             "Sent Items/Re_ Lunch on Friday_.eml", "Tasks/Renew passport.eml" };
 
         [Fact]

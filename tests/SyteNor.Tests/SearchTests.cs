@@ -72,7 +72,7 @@ namespace SyteNor.Tests
         }
 
         [Theory]
-        [InlineData("cbxRead", "Quarterly report|Re: Lunch on Friday?|Minutes: budget review for the second quarter|Meeting notes|Spring newsletter")]
+        [InlineData("cbxRead", "Quarterly report|Re: Lunch on Friday?|Minutes: budget review for the second quarter|Meeting notes|Parking permit|Spring newsletter")]
         [InlineData("cbxUnread", "Lunch on Friday?|Project kickoff")]
         [InlineData("cbxHasAttachments", "Quarterly report")]
         [InlineData("rbtnDateRange", "Quarterly report|Lunch on Friday?|Re: Lunch on Friday?")]

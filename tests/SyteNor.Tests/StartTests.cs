@@ -16,7 +16,7 @@ namespace SyteNor.Tests
             TreeNode root = Program.BuildTree(new[] { work.Sample }).Nodes[0];
             TreeNode file = root.Nodes.Cast<TreeNode>().Single();
             Assert.Equal(new object[] { work.Sample, "sample.pst", "sample", null }, new[] { file.Name, file.Text, file.ToolTipText, file.Tag });
-            Assert.Equal(new[] { "Inbox", "Sent Items", "Deleted Items", "Contacts", "Calendar", "Tasks", "Notes" }, file.Nodes.Cast<TreeNode>().Select(n => n.Text));
+            Assert.Equal(new[] { "Inbox", "Sent Items", "Personal", "Deleted Items", "Contacts", "Calendar", "Tasks", "Notes" }, file.Nodes.Cast<TreeNode>().Select(n => n.Text));
             TreeNode projects = file.Nodes[0].Nodes.Cast<TreeNode>().Single();
             Assert.Equal(new object[] { work.Sample, "Projects", "Projects", 1, 2 }, new object[] { projects.Name, projects.Text, projects.ToolTipText, projects.ImageIndex, projects.SelectedImageIndex });
             Assert.Equal(1, ((FolderInfo)projects.Tag).ContentCount);
