@@ -2778,7 +2778,7 @@ namespace SyteNor
                 case "rtf":
                     FileStream fs = new FileStream(AppendFileNumberIfExists(path + ".rtf", ".rtf"), FileMode.Create);
                     TextWriter tw = new StreamWriter(fs);
-                    tw.Write(mailMessage.Body);
+                    tw.Write(message.BodyRtf);
                     tw.Flush();
 
                     break;

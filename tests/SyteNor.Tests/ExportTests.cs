@@ -140,6 +140,7 @@ namespace SyteNor.Tests
             Assert.Equal(names.Select(n => "sample/" + n.Replace(".X", "." + format)), Workspace.Files(folder));
             string report = Path.Combine(folder, "sample/Inbox/Quarterly report." + format);
             Assert.Contains(content, format == "msg" ? new MsgReader.Outlook.Storage.Message(report).Subject : File.ReadAllText(report));
+            if (format == "rtf") Assert.StartsWith(@"{\rtf", File.ReadAllText(report));
         }
 
         [Theory]
