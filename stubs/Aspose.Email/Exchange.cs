@@ -1,6 +1,7 @@
 // Stand-in for the mailbox service (Office 365 / Exchange): a local folder as the mailbox. Nothing is sent over
 // a network: the mailbox is the folder that the mailbox uri names (a path or a file: uri), its folders are
 // subfolders, a folder's uri is its full local path, messages are .eml files and contacts .vcf files in them.
+// The well-known folders, and Birthdays under Calendar, are made where missing, as a real mailbox has them.
 // The In-Place Archive exists only where the mailbox folder holds a subfolder named "archivemsgfolderroot".
 using System;
 using System.Collections.Generic;
@@ -89,6 +90,7 @@ namespace Aspose.Email.Exchange
                 NotesUri = make("Notes"), TasksUri = make("Tasks"), JournalUri = make("Journal"),
                 CalendarUri = make("Calendar"), ContactsUri = make("Contacts")
             };
+            make(Path.Combine("Calendar", "Birthdays")); // every mailbox's calendar holds one
         }
 
         public ExchangeMailboxInfo MailboxInfo { get; }

@@ -39,9 +39,11 @@ namespace SyteNor.Tests
         public void Start_exports_into_the_primary_folders()
         {
             int code = -1;
+            File.WriteAllText(work.Sample, File.ReadAllText(work.Sample).Replace("<folder name=\"Tasks\"", "<folder name=\"Birthdays\" class=\"IPF.Appointment\" id=\"b\">"
+                + "<item class=\"IPM.Appointment\"><p n=\"Subject\">Dana turns 40</p><p n=\"StartDate\">2024-05-04T00:00:00</p></item></folder><folder name=\"Tasks\""));
             Ui.Run(u => code = Program.Main(new[] { "export", "office365", mailbox, work.Sample, "--primary", "--user", "u", "--password", "p" }));
             Assert.Equal(0, code);
-            Assert.Equal(Folders.Select(f => f.StartsWith("Contacts/") ? f.Replace(".eml", ".vcf") : f), Landed());
+            Assert.Equal(Folders.Select(f => f.StartsWith("Contacts/") ? f.Replace(".eml", ".vcf") : f).Prepend("Calendar/Birthdays/Dana turns 40.eml"), Landed());
         }
 
         [Theory]
