@@ -3093,7 +3093,7 @@ namespace SyteNor
 
         private void BtnAbort_Click(object sender, EventArgs e)
         {
-            if (ExportingThread != null && (ExportingThread.ThreadState == ThreadState.Running))
+            if (ExportingThread != null && ExportingThread.IsAlive && (ExportingThread.ThreadState & (ThreadState.Suspended | ThreadState.SuspendRequested)) == 0)
             {
                 ExportingThread.Abort();
 

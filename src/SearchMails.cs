@@ -353,7 +353,7 @@ namespace SyteNor
             this.dateTimeFrom.ResetText();
             this.dateTimeTo.ResetText();
             this.mailList.Items.Clear();
-            if (searchThread != null && searchThread.ThreadState == ThreadState.Running)
+            if (searchThread != null && searchThread.IsAlive)
             {
                 this.searchThread.Abort();
             }

@@ -317,18 +317,17 @@ namespace SyteNor.Tests
         public void Abort_stops_the_export()
         {
             string big = work.Big(3000);
-            string folder = work.Out("aborted");
-            Assert.Equal(DialogResult.Abort, Run(() => new ExportProgress(work.Tree(true, big), "Subject", folder, "eml", false, DateTime.MinValue, DateTime.MinValue, null, false, null, false), form =>
+            string folder = work.Out("aborted"), logs = work.Out("logs");
+            Assert.Equal(DialogResult.Abort, Run(() => new ExportProgress(work.Tree(true, big), "Subject", folder, "eml", false, DateTime.MinValue, DateTime.MinValue, null, true, logs, false), form =>
             {
-                System.Threading.Thread thread = Ui.Get<System.Threading.Thread>(form, "ExportingThread");
-                DateTime end = DateTime.Now.AddSeconds(30);
-                while (thread.ThreadState != System.Threading.ThreadState.Running && DateTime.Now < end)
-                {
-                    Application.DoEvents();
-                }
-                Ui.Click(form, "BtnAbort_Click");
+                // One click while the worker waits inside an Invoke for the window's thread, as it does most of the time.
+                Label label = Ui.Get<Label>(form, "labelProgress");
+                EventHandler click = null;
+                click = (s, e) => { label.TextChanged -= click; Ui.Click(form, "BtnAbort_Click"); };
+                label.TextChanged += click;
             }));
             Assert.InRange(Directory.GetFiles(folder, "*", SearchOption.AllDirectories).Length, 0, 2999);
+            Assert.Contains("Aborted by user!", File.ReadAllText(Directory.GetFiles(Path.Combine(logs, "Raldenor")).Single()));
         }
     }
 }

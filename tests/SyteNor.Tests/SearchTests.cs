@@ -134,9 +134,16 @@ namespace SyteNor.Tests
                 Ui.Click(form, "ButtonStop_Click");
                 Ui.Until(() => !Ui.Get<Thread>(form, "searchThread").IsAlive);
                 Assert.False(Ui.Get<Button>(form, "buttonStop").Enabled);
-                Assert.False(Ui.Get<PictureBox>(form, "SearchImage").Visible);
+                PictureBox image = Ui.Get<PictureBox>(form, "SearchImage");
+                Assert.False(image.Visible);
+                // New Search while the search waits inside an Invoke for the window's thread.
+                EventHandler click = null;
+                click = (s, e) => { image.VisibleChanged -= click; Ui.Click(form, "ButtonNewSearch_Click"); };
+                image.VisibleChanged += click;
                 Set(form, "cbxRead", true);
-                Ui.Click(form, "ButtonNewSearch_Click");
+                Ui.Click(form, "ButtonSearch_Click");
+                Ui.Until(() => !Ui.Get<Thread>(form, "searchThread").IsAlive);
+                Application.DoEvents();
                 Assert.Equal("", Ui.Get<TextBox>(form, "TO").Text);
                 Assert.False(Ui.Get<CheckBox>(form, "cbxRead").Checked);
                 Assert.Empty(Ui.Get<ListView>(form, "mailList").Items);
