@@ -90,6 +90,7 @@ namespace SyteNor
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "Export Progress";
             this.Load += new System.EventHandler(this.ExportProgress_Load);
+            this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.ExportProgress_FormClosed);
             this.ResumeLayout(false);
             this.PerformLayout();
         }

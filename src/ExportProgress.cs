@@ -146,6 +146,11 @@ namespace SyteNor
             ExportingThread.Start();
         }
 
+        private void ExportProgress_FormClosed(object sender, FormClosedEventArgs e)
+        {
+            NetworkChange.NetworkAvailabilityChanged -= new NetworkAvailabilityChangedEventHandler(AvailabilityChanged);
+        }
+
         private void AvailabilityChanged(object sender, NetworkAvailabilityEventArgs e)
         {
             if (e.IsAvailable)
@@ -153,7 +158,8 @@ namespace SyteNor
                 this.Invoke(new MethodInvoker(() => { btnPause.Text = "Pause"; }));
 
                 //to resume/continue the paused thread
-                ExportingThread.Resume();
+                if ((ExportingThread.ThreadState & (ThreadState.Suspended | ThreadState.SuspendRequested)) != 0)
+                    ExportingThread.Resume();
 
                 if (CreateLogs)
                 {
@@ -168,7 +174,8 @@ namespace SyteNor
                 this.Invoke(new MethodInvoker(() => { btnPause.Text = "Resume"; }));
 
                 //to pause the running thread
-                ExportingThread.Suspend();
+                if (ExportingThread.IsAlive)
+                    ExportingThread.Suspend();
 
                 if (CreateLogs)
                 {
@@ -235,16 +242,16 @@ namespace SyteNor
                                     }
                                 }
 
+                                long SplitSizee = SplitUnit == "MB" ? (long)(SplitSize * 1000000) : (long)(SplitSize * 1000000000);
+
+                                SplitCount = (int)(FileLength / SplitSizee);
+
                                 this.Invoke(new MethodInvoker(() =>
                                 {
                                     labelProgress.Text = "[ Splitting File :  Combined PST File.pst ]";
                                     ProgressExport.Value = 0;
                                     ProgressExport.Maximum = SplitCount;
                                 }));
-
-                                long SplitSizee = SplitUnit == "MB" ? (long)(SplitSize * 1000000) : (long)(SplitSize * 1000000000);
-
-                                SplitCount = (int)(FileLength / SplitSizee);
 
                                 PstOut.StorageProcessed += new StorageProcessedEventHandler(PstSplit_OnStorageProcessed);
                                 PstOut.ItemMoved += new ItemMovedEventHandler(PstSplit_OnItemMoved);
@@ -314,16 +321,16 @@ namespace SyteNor
                                             }
                                         }
 
+                                        long SplitSizee = SplitUnit == "MB" ? (long)(SplitSize * 1000000) : (long)(SplitSize * 1000000000);
+
+                                        SplitCount = (int)(FileLength / SplitSizee);
+
                                         this.Invoke(new MethodInvoker(() =>
                                         {
                                             labelProgress.Text = "[ Splitting File :  " + Path.GetFileName(Node.Name) + " ]";
                                             ProgressExport.Value = 0;
                                             ProgressExport.Maximum = SplitCount;
                                         }));
-
-                                        long SplitSizee = SplitUnit == "MB" ? (long)(SplitSize * 1000000) : (long)(SplitSize * 1000000000);
-
-                                        SplitCount = (int)(FileLength / SplitSizee);
 
                                         PstOut.StorageProcessed += new StorageProcessedEventHandler(PstSplit_OnStorageProcessed);
                                         PstOut.ItemMoved += new ItemMovedEventHandler(PstSplit_OnItemMoved);
@@ -415,7 +422,7 @@ namespace SyteNor
                                     }
                                 }
                             }
-                            catch (Exception ex) { }
+                            catch (Exception ex) { Error = true; }
                         }
                         else
                         {
@@ -456,7 +463,7 @@ namespace SyteNor
                                     }
                                 }
                             }
-                            catch (Exception ex) { }
+                            catch (Exception ex) { Error = true; }
                         }
                     }
                     else
@@ -495,13 +502,13 @@ namespace SyteNor
                                 }
                                 else
                                 {
-                                    InPA.ShowDialog();
+                                    this.Invoke(new MethodInvoker(() => { InPA.ShowDialog(); }));
                                     Error = true;
                                 }
                             }
                             catch (Exception ex)
                             {
-                                InPA.ShowDialog();
+                                this.Invoke(new MethodInvoker(() => { InPA.ShowDialog(); }));
                                 Error = true;
                             }
                         }
@@ -549,13 +556,13 @@ namespace SyteNor
                                 }
                                 else
                                 {
-                                    InPA.ShowDialog();
+                                    this.Invoke(new MethodInvoker(() => { InPA.ShowDialog(); }));
                                     Error = true;
                                 }
                             }
                             catch (Exception ex)
                             {
-                                InPA.ShowDialog();
+                                this.Invoke(new MethodInvoker(() => { InPA.ShowDialog(); }));
                                 Error = true;
                             }
                         }
@@ -634,7 +641,7 @@ namespace SyteNor
                         {
                             string FilePath = Path + "/" + System.IO.Path.GetFileNameWithoutExtension(Node.Name) + DateTime.Now.ToLongTimeString().Replace(":", "").Replace("/", "") + ".mbox";
 
-                            using (FileStream MboxStream = new FileStream(FilePath, FileMode.OpenOrCreate, FileAccess.ReadWrite))
+                            using (FileStream MboxStream = new FileStream(FilePath, FileMode.Create, FileAccess.ReadWrite))
                             {
                                 using (MboxrdStorageWriter mboxStorageWriter = new MboxrdStorageWriter(MboxStream, false))
                                 {
@@ -1891,7 +1898,7 @@ namespace SyteNor
             {
                 this.Invoke(new MethodInvoker(() =>
                 {
-                    ProgressExport.Maximum += folderInfo.ContentCount;
+                    ProgressExport.Maximum = Demo && folderInfo.ContentCount > 25 ? 25 : folderInfo.ContentCount;
                 }));
 
                 foreach (MapiMessage message in folderInfo.EnumerateMapiMessages())
@@ -2011,7 +2018,7 @@ namespace SyteNor
 
                         string Birthday = contact.Events.Birthday.Date != DateTime.MinValue.Date ? contact.Events.Birthday.Date.ToShortDateString() : "";
 
-                        string strargument = contact.NameInfo.GivenName + "," + contact.NameInfo.MiddleName + "," + contact.NameInfo.Surname + "," + contact.ProfessionalInfo.Title + "," + contact.NameInfo.Initials + "," + contact.PersonalInfo.BusinessHomePage + "," + contact.PersonalInfo.Gender + "," + Birthday + "," + contact.Events.WeddingAnniversary.Date + "," + contact.ProfessionalInfo.OfficeLocation + "," + contact.PersonalInfo.Language + "," + contact.PersonalInfo.FreeBusyLocation + "," + contact.Body + "," + contact.ElectronicAddresses.Email1.EmailAddress + "," + contact.ElectronicAddresses.Email2.EmailAddress + "," + contact.ElectronicAddresses.Email3.EmailAddress + "," + contact.Telephones.PrimaryTelephoneNumber + "," + contact.Telephones.HomeTelephoneNumber + "," + contact.Telephones.Home2TelephoneNumber + "," + contact.Telephones.PrimaryTelephoneNumber + "," + contact.Telephones.PagerTelephoneNumber + "," + contact.ElectronicAddresses.BusinessFax.FaxNumber + "," + contact.PhysicalAddresses.HomeAddress.Address + "," + contact.PhysicalAddresses.HomeAddress.Street + "," + contact.PhysicalAddresses.HomeAddress.PostOfficeBox + "," + contact.PhysicalAddresses.HomeAddress.City + "," + contact.PhysicalAddresses.HomeAddress.StateOrProvince + "," + contact.PhysicalAddresses.HomeAddress.PostalCode + "," + contact.PhysicalAddresses.HomeAddress.CountryCode + "," + contact.PersonalInfo.SpouseName + "," + contact.PersonalInfo.Children + "," + contact.ProfessionalInfo.ManagerName + "," + contact.ProfessionalInfo.Assistant + "," + contact.PersonalInfo.ReferredByName + "," + contact.Telephones.CompanyMainTelephoneNumber + "," + contact.Telephones.BusinessTelephoneNumber + "," + contact.Telephones.Business2TelephoneNumber + "," + contact.ElectronicAddresses.BusinessFax.FaxNumber + "," + contact.Telephones.AssistantTelephoneNumber + "," + contact.Companies + "," + contact.ProfessionalInfo.Title + "," + contact.ProfessionalInfo.DepartmentName + "," + contact.ProfessionalInfo.OfficeLocation + "," + contact.PersonalInfo.OrganizationalIdNumber + "," + contact.ProfessionalInfo.Profession + "," + contact.PersonalInfo.Account + "," + contact.PhysicalAddresses.WorkAddress.Address + "," + contact.PhysicalAddresses.WorkAddress.Street + "," + contact.PhysicalAddresses.WorkAddress.PostOfficeBox + "," + contact.PhysicalAddresses.WorkAddress.City + "," + contact.PhysicalAddresses.WorkAddress.StateOrProvince + "," + contact.PhysicalAddresses.WorkAddress.PostalCode + "," + contact.PhysicalAddresses.WorkAddress.Country + "," + contact.Telephones.OtherTelephoneNumber + "," + contact.PhysicalAddresses.OtherAddress.Address + "," + contact.PhysicalAddresses.OtherAddress.Street + "," + contact.PhysicalAddresses.OtherAddress.PostOfficeBox + "," + contact.PhysicalAddresses.OtherAddress.City + "," + contact.PhysicalAddresses.OtherAddress.StateOrProvince + "," + contact.PhysicalAddresses.OtherAddress.PostalCode + "," + contact.PhysicalAddresses.OtherAddress.Country + "," + contact.Telephones.CallbackTelephoneNumber + "," + contact.Telephones.CarTelephoneNumber + "," + contact.Telephones.IsdnNumber + "," + contact.Telephones.TtyTddPhoneNumber + "," + contact.Telephones.TelexNumber + "," + contact.OtherFields.UserField1 + "," + contact.OtherFields.UserField2 + "," + contact.OtherFields.UserField3 + "," + contact.OtherFields.UserField4 + "," + contact.Mileage + "," + contact.PersonalInfo.Hobbies + "," + contact.Billing + "," + contact.Sensitivity + "," + contact.Categories;
+                        string strargument = string.Join(",", new object[] { contact.NameInfo.GivenName, contact.NameInfo.MiddleName, contact.NameInfo.Surname, contact.ProfessionalInfo.Title, contact.NameInfo.Initials, contact.PersonalInfo.BusinessHomePage, contact.PersonalInfo.Gender, Birthday, contact.Events.WeddingAnniversary.Date, contact.ProfessionalInfo.OfficeLocation, contact.PersonalInfo.Language, contact.PersonalInfo.FreeBusyLocation, contact.Body, contact.ElectronicAddresses.Email1.EmailAddress, contact.ElectronicAddresses.Email2.EmailAddress, contact.ElectronicAddresses.Email3.EmailAddress, contact.Telephones.PrimaryTelephoneNumber, contact.Telephones.HomeTelephoneNumber, contact.Telephones.Home2TelephoneNumber, contact.Telephones.MobileTelephoneNumber, contact.Telephones.PagerTelephoneNumber, contact.ElectronicAddresses.HomeFax.FaxNumber, contact.PhysicalAddresses.HomeAddress.Address, contact.PhysicalAddresses.HomeAddress.Street, contact.PhysicalAddresses.HomeAddress.PostOfficeBox, contact.PhysicalAddresses.HomeAddress.City, contact.PhysicalAddresses.HomeAddress.StateOrProvince, contact.PhysicalAddresses.HomeAddress.PostalCode, contact.PhysicalAddresses.HomeAddress.CountryCode, contact.PersonalInfo.SpouseName, contact.PersonalInfo.Children, contact.ProfessionalInfo.ManagerName, contact.ProfessionalInfo.Assistant, contact.PersonalInfo.ReferredByName, contact.Telephones.CompanyMainTelephoneNumber, contact.Telephones.BusinessTelephoneNumber, contact.Telephones.Business2TelephoneNumber, contact.ElectronicAddresses.BusinessFax.FaxNumber, contact.Telephones.AssistantTelephoneNumber, contact.Companies, contact.ProfessionalInfo.Title, contact.ProfessionalInfo.DepartmentName, contact.ProfessionalInfo.OfficeLocation, contact.PersonalInfo.OrganizationalIdNumber, contact.ProfessionalInfo.Profession, contact.PersonalInfo.Account, contact.PhysicalAddresses.WorkAddress.Address, contact.PhysicalAddresses.WorkAddress.Street, contact.PhysicalAddresses.WorkAddress.PostOfficeBox, contact.PhysicalAddresses.WorkAddress.City, contact.PhysicalAddresses.WorkAddress.StateOrProvince, contact.PhysicalAddresses.WorkAddress.PostalCode, contact.PhysicalAddresses.WorkAddress.Country, contact.Telephones.OtherTelephoneNumber, contact.PhysicalAddresses.OtherAddress.Address, contact.PhysicalAddresses.OtherAddress.Street, contact.PhysicalAddresses.OtherAddress.PostOfficeBox, contact.PhysicalAddresses.OtherAddress.City, contact.PhysicalAddresses.OtherAddress.StateOrProvince, contact.PhysicalAddresses.OtherAddress.PostalCode, contact.PhysicalAddresses.OtherAddress.Country, contact.Telephones.CallbackTelephoneNumber, contact.Telephones.CarTelephoneNumber, contact.Telephones.IsdnNumber, contact.Telephones.TtyTddPhoneNumber, contact.Telephones.TelexNumber, contact.OtherFields.UserField1, contact.OtherFields.UserField2, contact.OtherFields.UserField3, contact.OtherFields.UserField4, contact.Mileage, contact.PersonalInfo.Hobbies, contact.Billing, contact.Sensitivity, contact.Categories }.Select(CsvField));
 
                         stringBuilder.AppendLine(strargument.Replace("\r\n, \r\n", "").Replace("\r\n", ""));
 
@@ -2035,6 +2042,13 @@ namespace SyteNor
             }
         }
 
+        /// <summary>A field of a CSV row: quoted, with its quotes doubled, when it holds a comma, a quote or a line break.</summary>
+        private static string CsvField(object value)
+        {
+            string text = Convert.ToString(value);
+            return text.IndexOfAny(new[] { ',', '"', '\r', '\n' }) < 0 ? text : "\"" + text.Replace("\"", "\"\"") + "\"";
+        }
+
         private void ExportCalendar(FolderInfo folderInfo, string path)
         {
             int Count = 0;
@@ -2055,7 +2069,7 @@ namespace SyteNor
             {
                 this.Invoke(new MethodInvoker(() =>
                 {
-                    ProgressExport.Maximum += folderInfo.ContentCount;
+                    ProgressExport.Maximum = Demo && folderInfo.ContentCount > 25 ? 25 : folderInfo.ContentCount;
                 }));
 
                 foreach (MapiMessage message in folderInfo.EnumerateMapiMessages())
@@ -2586,7 +2600,7 @@ namespace SyteNor
                             labelProgress.Text = "[ Exporting Items Inside : " + folderName + " ]";
                         }));
 
-                        using (FileStream MboxStream = new FileStream(path2, FileMode.OpenOrCreate, FileAccess.ReadWrite))
+                        using (FileStream MboxStream = new FileStream(path2, FileMode.Create, FileAccess.ReadWrite))
                         {
                             using (MboxrdStorageWriter mboxStorageWriter = new MboxrdStorageWriter(MboxStream, false))
                             {
@@ -2779,7 +2793,7 @@ namespace SyteNor
                     FileStream fs = new FileStream(AppendFileNumberIfExists(path + ".rtf", ".rtf"), FileMode.Create);
                     TextWriter tw = new StreamWriter(fs);
                     tw.Write(message.BodyRtf);
-                    tw.Flush();
+                    tw.Close();
 
                     break;
                 default:
@@ -3093,8 +3107,10 @@ namespace SyteNor
 
         private void BtnAbort_Click(object sender, EventArgs e)
         {
-            if (ExportingThread != null && ExportingThread.IsAlive && (ExportingThread.ThreadState & (ThreadState.Suspended | ThreadState.SuspendRequested)) == 0)
+            if (ExportingThread != null && ExportingThread.IsAlive)
             {
+                if ((ExportingThread.ThreadState & (ThreadState.Suspended | ThreadState.SuspendRequested)) != 0)
+                    ExportingThread.Resume();
                 ExportingThread.Abort();
 
                 if (CreateLogs)

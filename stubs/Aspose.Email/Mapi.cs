@@ -247,11 +247,13 @@ namespace Aspose.Email.Outlook
         public MapiContactElectronicAddress Email2 { get; } = new MapiContactElectronicAddress();
         public MapiContactElectronicAddress Email3 { get; } = new MapiContactElectronicAddress();
         public MapiContactElectronicAddress BusinessFax { get; } = new MapiContactElectronicAddress();
+        public MapiContactElectronicAddress HomeFax { get; } = new MapiContactElectronicAddress();
     }
 
     public class MapiContactTelephonePropertySet
     {
         public string PrimaryTelephoneNumber { get; set; }
+        public string MobileTelephoneNumber { get; set; }
         public string HomeTelephoneNumber { get; set; }
         public string Home2TelephoneNumber { get; set; }
         public string PagerTelephoneNumber { get; set; }

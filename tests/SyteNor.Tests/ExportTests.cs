@@ -184,11 +184,17 @@ namespace SyteNor.Tests
         [Fact]
         public void Csv_writes_the_contacts_into_one_file()
         {
+            File.WriteAllText(work.Sample, File.ReadAllText(work.Sample).Replace("<p n=\"Body\">Met at the spring conference.</p>",
+                "<p n=\"Body\">Met at the &quot;spring&quot; conference, in Salem.</p><p n=\"Telephones.MobileTelephoneNumber\">+1 555 0177</p>"));
             string[] lines = File.ReadAllLines(Path.Combine(Files("csv"), "sample/Contacts.csv"));
             Assert.Equal(3, lines.Length);
             string[] header = lines[0].Split(',');
-            Dictionary<string, string> alice = header.Zip(lines[1].Split(','), (h, v) => new { h, v }).GroupBy(p => p.h).ToDictionary(g => g.Key, g => g.First().v);
-            Assert.Equal(header.Length, lines[1].Split(',').Length);
+            string[] fields = System.Text.RegularExpressions.Regex.Matches(lines[1], "(?<=^|,)(\"([^\"]|\"\")*\"|[^,]*)").Cast<System.Text.RegularExpressions.Match>()
+                .Select(m => m.Value.StartsWith("\"") ? m.Value.Substring(1, m.Value.Length - 2).Replace("\"\"", "\"") : m.Value).ToArray();
+            Dictionary<string, string> alice = header.Zip(fields, (h, v) => new { h, v }).GroupBy(p => p.h).ToDictionary(g => g.Key, g => g.First().v);
+            Assert.Equal(header.Length, fields.Length);
+            Assert.Equal("Met at the \"spring\" conference, in Salem.", alice["Notes"]);
+            Assert.Equal(new[] { "+1 555 0102", "+1 555 0177", "", "+1 555 0199" }, new[] { "Primary Phone", "Mobile Phone", "Home Fax", "Business Fax" }.Select(h => alice[h]));
             Assert.Equal("Alice", alice["First Name"]);
             Assert.Equal("Walker", alice["Last Name"]);
             Assert.Equal("alice@example.com", alice["E-mail Address"]);
@@ -224,6 +230,9 @@ namespace SyteNor.Tests
         [Fact]
         public void Dmbox_writes_one_mbox_per_folder_with_subfolders_under_sbd()
         {
+            // A longer mbox left by an earlier export to the same place is replaced, not written over in part.
+            File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(work.Out("dmbox"), "sample")).FullName, "Inbox.mbox"),
+                string.Concat(Enumerable.Repeat("From old\nSubject: Old\n\nold\n\n", 500)));
             string folder = Files("dmbox");
             Assert.Equal(new[] { "sample/Calendar/Dentist.ics", "sample/Calendar/Team meeting.ics", "sample/Contacts/Alice Walker.vcf", "sample/Contacts/Carol King.vcf",
                 "sample/Deleted Items.mbox", "sample/Inbox.mbox", "sample/Inbox.sbd/Projects.mbox", "sample/Personal.mbox", "sample/Sent Items.mbox" }, Workspace.Files(folder));
@@ -298,23 +307,34 @@ namespace SyteNor.Tests
             string big = work.Big(1000);
             ConstructorInfo args = typeof(System.Net.NetworkInformation.NetworkAvailabilityEventArgs).GetConstructors(BindingFlags.Instance | BindingFlags.NonPublic).Single();
             List<string> states = new List<string>();
+            ExportProgress shown = null;
             DialogResult result = Run(() => new ExportProgress(work.Tree(true, big), "Subject", work.Out("eml"), "eml", false, DateTime.MinValue, DateTime.MinValue, null, true, logs, false), form =>
             {
+                shown = form;
                 Started(logs);
+                // A return of the network while the export runs has nothing to resume.
+                Ui.Call(form, "AvailabilityChanged", null, args.Invoke(new object[] { true }));
+                states.Add(Ui.Get<Button>(form, "btnPause").Text);
                 Ui.Call(form, "AvailabilityChanged", null, args.Invoke(new object[] { false }));
                 states.Add(Ui.Get<Button>(form, "btnPause").Text);
                 Ui.Call(form, "AvailabilityChanged", null, args.Invoke(new object[] { true }));
                 states.Add(Ui.Get<Button>(form, "btnPause").Text);
             });
             Assert.Equal(DialogResult.OK, result);
-            Assert.Equal(new[] { "Resume", "Pause" }, states);
+            Assert.Equal(new[] { "Pause", "Resume", "Pause" }, states);
+            // The closed window no longer listens to the network (Mono keeps the handlers in its NetworkChange implementation).
+            object change = typeof(System.Net.NetworkInformation.NetworkChange).GetField("networkChange", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            Delegate handlers = (Delegate)change.GetType().GetField("AvailabilityChanged", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(change);
+            Assert.DoesNotContain(handlers == null ? new Delegate[0] : handlers.GetInvocationList(), d => d.Target == shown);
             string log = File.ReadAllText(Directory.GetFiles(Path.Combine(logs, "Raldenor")).Single());
             Assert.Contains("Export Thread Paused Automatically : Internet Disconnected!", log);
             Assert.Contains("Export Thread Resumed Automatically : Internet Connected!", log);
         }
 
-        [Fact]
-        public void Abort_stops_the_export()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void Abort_stops_the_export(bool paused)
         {
             string big = work.Big(3000);
             string folder = work.Out("aborted"), logs = work.Out("logs");
@@ -323,7 +343,12 @@ namespace SyteNor.Tests
                 // One click while the worker waits inside an Invoke for the window's thread, as it does most of the time.
                 Label label = Ui.Get<Label>(form, "labelProgress");
                 EventHandler click = null;
-                click = (s, e) => { label.TextChanged -= click; Ui.Click(form, "BtnAbort_Click"); };
+                click = (s, e) =>
+                {
+                    label.TextChanged -= click;
+                    if (paused) Ui.Click(form, "BtnPause_Click");
+                    Ui.Click(form, "BtnAbort_Click");
+                };
                 label.TextChanged += click;
             }));
             Assert.InRange(Directory.GetFiles(folder, "*", SearchOption.AllDirectories).Length, 0, 2999);

@@ -73,6 +73,22 @@ namespace SyteNor.Tests
         }
 
         [Theory]
+        [InlineData("")]
+        [InlineData("Old")]
+        public void Primary_export_of_a_storage_that_cannot_be_read_reports_an_error(string archive)
+        {
+            bool error = false;
+            Ui.Run(u =>
+            {
+                ExportProgress form = Export(true, archive);
+                File.WriteAllText(work.Sample, "not a storage");
+                form.ShowDialog();
+                error = form.Error;
+            });
+            Assert.True(error);
+        }
+
+        [Theory]
         [InlineData(true, false, "Contacts/Alice Walker.vcf|Contacts/Carol King.vcf")]
         [InlineData(false, true, "Calendar/Dentist.eml|Calendar/Team meeting.eml")]
         public void Contacts_only_and_calendar_only(bool contacts, bool calendar, string files)
