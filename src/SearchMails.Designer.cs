@@ -537,6 +537,7 @@ namespace SyteNor
             this.Name = "SearchMails";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "SearchMails";
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.SearchMails_FormClosing);
             this.splitContainer1.Panel1.ResumeLayout(false);
             this.splitContainer1.Panel2.ResumeLayout(false);
             this.splitContainer1.Panel2.PerformLayout();

@@ -55,6 +55,10 @@ namespace SyteNor
                 this.buttonSearch.Enabled = false;
                 this.buttonStop.Enabled = true;
                 this.mailList.Items.Clear();
+                if (searchThread != null && searchThread.IsAlive)
+                {
+                    this.searchThread.Abort();
+                }
                 
                 // Created before validation; when a check fails, it is dropped without being
                 // started.
@@ -353,6 +357,7 @@ namespace SyteNor
             this.dateTimeFrom.ResetText();
             this.dateTimeTo.ResetText();
             this.mailList.Items.Clear();
+            Messages.Clear();
             if (searchThread != null && searchThread.IsAlive)
             {
                 this.searchThread.Abort();
@@ -369,8 +374,20 @@ namespace SyteNor
         }
 
         /// <summary>
+        /// Ends a search still running, so that it does not go on to Invoke on the closed window.
+        /// </summary>
+        private void SearchMails_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            if (searchThread != null && searchThread.IsAlive)
+            {
+                this.searchThread.Abort();
+                this.searchThread.Join();
+            }
+        }
+
+        /// <summary>
         /// Trial users get the activation dialog instead of an export. Checked row indexes pick the
-        /// messages from Messages. Errors are swallowed so the button is always enabled again.
+        /// messages from Messages. An error is shown, and the button is always enabled again.
         /// </summary>
         private void BtnExport_Click(object sender, EventArgs e)
         {
@@ -400,7 +417,10 @@ namespace SyteNor
                     }
                 }
             }
-            catch (Exception) { }
+            catch (Exception ex)
+            {
+                MessageBox.Show(this, ex.Message, "Message", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+            }
             this.btnExport.Enabled = true;
         }
 

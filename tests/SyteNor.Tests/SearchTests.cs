@@ -1,8 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
+using Aspose.Email.Outlook;
 using Xunit;
 
 namespace SyteNor.Tests
@@ -12,9 +14,9 @@ namespace SyteNor.Tests
         readonly Workspace work = new Workspace();
 
         /// <summary>Opens the search window on the sample with the file checked, as a user would.</summary>
-        SearchMails Open(bool demo = false, bool check = true)
+        SearchMails Open(bool demo = false, bool check = true, string file = null)
         {
-            SearchMails form = new SearchMails(work.Tree(false), demo);
+            SearchMails form = new SearchMails(work.Tree(false, file ?? work.Sample), demo);
             form.Show();
             if (check)
             {
@@ -149,6 +151,44 @@ namespace SyteNor.Tests
                 Assert.Empty(Ui.Get<ListView>(form, "mailList").Items);
             });
             Assert.Matches("^([0-9]+ Messages Found|No Results Found)!$", ui.Messages.First());
+        }
+
+        [Fact]
+        public void A_running_search_ends_when_searched_again_cleared_or_closed()
+        {
+            string big = work.Big(1000);
+            Ui.Run(u =>
+            {
+                SearchMails form = Open(file: big);
+                ListView list = Ui.Get<ListView>(form, "mailList");
+                Func<Thread> thread = () => Ui.Get<Thread>(form, "searchThread");
+                Action inStep = () => Assert.Equal(Ui.Get<List<MapiMessage>>(form, "Messages").Select(m => m.Subject), list.Items.Cast<ListViewItem>().Select(i => i.SubItems[3].Text));
+                // Acts once the search has added a row, from the window's thread while the search goes on.
+                Action onRow = null;
+                System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 1 };
+                timer.Tick += (s, e) => { if (onRow != null && list.Items.Count > 0) { Action act = onRow; onRow = null; act(); } };
+                timer.Start();
+                Set(form, "TO", "bob");
+                onRow = () => Ui.Click(form, "ButtonSearch_Click");
+                Ui.Click(form, "ButtonSearch_Click");
+                Ui.Until(() => onRow == null && u.Messages.Count > 0 && !thread().IsAlive);
+                Application.DoEvents();
+                Assert.Equal(1000, list.Items.Count);
+                inStep();
+                // New Search while a row is already queued for the window's thread.
+                onRow = () => { Thread.Sleep(300); Ui.Click(form, "ButtonNewSearch_Click"); };
+                Ui.Click(form, "ButtonSearch_Click");
+                Ui.Until(() => onRow == null && !thread().IsAlive);
+                Application.DoEvents();
+                inStep();
+                Thread running = null;
+                onRow = () => { running = thread(); form.Close(); };
+                Set(form, "TO", "bob");
+                Ui.Click(form, "ButtonSearch_Click");
+                Ui.Until(() => onRow == null);
+                timer.Dispose();
+                Assert.False(running.IsAlive);
+            });
         }
 
         [Theory]
