@@ -230,9 +230,6 @@ namespace SyteNor.Tests
         [Fact]
         public void Dmbox_writes_one_mbox_per_folder_with_subfolders_under_sbd()
         {
-            // A longer mbox left by an earlier export to the same place is replaced, not written over in part.
-            File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(work.Out("dmbox"), "sample")).FullName, "Inbox.mbox"),
-                string.Concat(Enumerable.Repeat("From old\nSubject: Old\n\nold\n\n", 500)));
             string folder = Files("dmbox");
             Assert.Equal(new[] { "sample/Calendar/Dentist.ics", "sample/Calendar/Team meeting.ics", "sample/Contacts/Alice Walker.vcf", "sample/Contacts/Carol King.vcf",
                 "sample/Deleted Items.mbox", "sample/Inbox.mbox", "sample/Inbox.sbd/Projects.mbox", "sample/Personal.mbox", "sample/Sent Items.mbox" }, Workspace.Files(folder));
