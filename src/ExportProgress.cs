@@ -45,7 +45,7 @@ namespace SyteNor
         Thread ExportingThread;
         PersonalStorage PstOut;
 
-        char[] ic = new char[] { '\\', '/', ':', '*', '?', '"', '<', '>', '|', '[', ']', '^', '`', '~' };
+        char[] InvalidChars = new char[] { '\\', '/', ':', '*', '?', '"', '<', '>', '|', '[', ']', '^', '`', '~' };
 
         InPlaceArchive InPA = new InPlaceArchive();
 
@@ -2094,7 +2094,7 @@ namespace SyteNor
                         }
                         else
                         {
-                            foreach (char ch in ic)
+                            foreach (char ch in InvalidChars)
                             {
                                 fileName = fileName.Replace(ch, '-');
                             }
@@ -2725,7 +2725,7 @@ namespace SyteNor
             }
             else
             {
-                foreach (char ch in ic)
+                foreach (char ch in InvalidChars)
                 {
                     subject = subject.Replace(ch, '-');
                 }
@@ -2809,7 +2809,7 @@ namespace SyteNor
                 return name;
             }
 
-            foreach (char ch in ic)
+            foreach (char ch in InvalidChars)
             {
                 name = name.Replace(ch, '-');
             }

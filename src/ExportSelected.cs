@@ -18,7 +18,7 @@ namespace SyteNor
         /// Characters replaced with '-' when a subject is turned into a file name, as in
         /// SearchMails.
         /// </summary>
-        private char[] ic = new char[] { '\\', '/', ':', '*', '?', '"', '<', '>', '|', '[', ']', '^', '`', '~' };
+        private char[] InvalidChars = new char[] { '\\', '/', ':', '*', '?', '"', '<', '>', '|', '[', ']', '^', '`', '~' };
 
         public bool Demo { get; set; }
 
@@ -54,7 +54,7 @@ namespace SyteNor
             {
                 Aspose.Email.Mail.MailMessage EmailMsg = message.ToMailMessage(new MailConversionOptions() { ConvertAsTnef = true });
 
-                // Named as the Save As items name a file: characters in ic turn into '-', an empty
+                // Named as the Save As items name a file: characters in InvalidChars turn into '-', an empty
                 // or null subject becomes "(no subject)", and a name longer than 25 characters is
                 // cut to its first 24.
                 string file = EmailMsg.Subject;
@@ -64,7 +64,7 @@ namespace SyteNor
                 }
                 else
                 {
-                    foreach (char c in ic)
+                    foreach (char c in InvalidChars)
                     {
                         file = file.Replace(c, '-');
                     }

@@ -23,7 +23,7 @@ namespace SyteNor
         /// <summary>
         /// Characters replaced with '-' when a subject is turned into a file name.
         /// </summary>
-        private char[] ic = new char[] { '\\', '/', ':', '*', '?', '"', '<', '>', '|', '[', ']', '^', '`', '~' };
+        private char[] InvalidChars = new char[] { '\\', '/', ':', '*', '?', '"', '<', '>', '|', '[', ']', '^', '`', '~' };
 
         public bool Demo { get; set; }
 
@@ -472,7 +472,7 @@ namespace SyteNor
                     MapiMessage message = Messages[this.mailList.Items.IndexOf(this.mailList.SelectedItems[0])];
                     Aspose.Email.Mail.MailMessage EmailMsg = message.ToMailMessage(new MailConversionOptions() { ConvertAsTnef = true });
 
-                    // The subject becomes the suggested file name. Characters in ic turn into '-',
+                    // The subject becomes the suggested file name. Characters in InvalidChars turn into '-',
                     // and an empty or null subject becomes "(no subject)". Anything longer than 25
                     // characters is cut to its first 24, so a 30-character subject gives 24
                     // characters, while one of exactly 25 is kept whole.
@@ -483,7 +483,7 @@ namespace SyteNor
                     }
                     else
                     {
-                        foreach (char c in ic)
+                        foreach (char c in InvalidChars)
                         {
                             file = file.Replace(c, '-');
                         }
@@ -524,7 +524,7 @@ namespace SyteNor
                     }
                     else
                     {
-                        foreach (char c in ic)
+                        foreach (char c in InvalidChars)
                         {
                             file = file.Replace(c, '-');
                         }
@@ -565,7 +565,7 @@ namespace SyteNor
                     }
                     else
                     {
-                        foreach (char c in ic)
+                        foreach (char c in InvalidChars)
                         {
                             file = file.Replace(c, '-');
                         }
@@ -613,7 +613,7 @@ namespace SyteNor
                     }
                     else
                     {
-                        foreach (char c in ic)
+                        foreach (char c in InvalidChars)
                         {
                             file = file.Replace(c, '-');
                         }
@@ -654,7 +654,7 @@ namespace SyteNor
                     }
                     else
                     {
-                        foreach (char c in ic)
+                        foreach (char c in InvalidChars)
                         {
                             file = file.Replace(c, '-');
                         }
