@@ -242,9 +242,9 @@ namespace SyteNor
                                     }
                                 }
 
-                                long SplitSizee = SplitUnit == "MB" ? (long)(SplitSize * 1000000) : (long)(SplitSize * 1000000000);
+                                long SplitSizeInBytes = SplitUnit == "MB" ? (long)(SplitSize * 1000000) : (long)(SplitSize * 1000000000);
 
-                                SplitCount = (int)(FileLength / SplitSizee);
+                                SplitCount = (int)(FileLength / SplitSizeInBytes);
 
                                 this.Invoke(new MethodInvoker(() =>
                                 {
@@ -256,7 +256,7 @@ namespace SyteNor
                                 PstOut.StorageProcessed += new StorageProcessedEventHandler(PstSplit_OnStorageProcessed);
                                 PstOut.ItemMoved += new ItemMovedEventHandler(PstSplit_OnItemMoved);
 
-                                PstOut.SplitInto(SplitSizee, DestinationPath + "/");
+                                PstOut.SplitInto(SplitSizeInBytes, DestinationPath + "/");
 
                                 this.Invoke(new MethodInvoker(() =>
                                 {
@@ -321,9 +321,9 @@ namespace SyteNor
                                             }
                                         }
 
-                                        long SplitSizee = SplitUnit == "MB" ? (long)(SplitSize * 1000000) : (long)(SplitSize * 1000000000);
+                                        long SplitSizeInBytes = SplitUnit == "MB" ? (long)(SplitSize * 1000000) : (long)(SplitSize * 1000000000);
 
-                                        SplitCount = (int)(FileLength / SplitSizee);
+                                        SplitCount = (int)(FileLength / SplitSizeInBytes);
 
                                         this.Invoke(new MethodInvoker(() =>
                                         {
@@ -335,7 +335,7 @@ namespace SyteNor
                                         PstOut.StorageProcessed += new StorageProcessedEventHandler(PstSplit_OnStorageProcessed);
                                         PstOut.ItemMoved += new ItemMovedEventHandler(PstSplit_OnItemMoved);
 
-                                        PstOut.SplitInto(SplitSizee, DestinationPath + "/");
+                                        PstOut.SplitInto(SplitSizeInBytes, DestinationPath + "/");
 
                                         this.Invoke(new MethodInvoker(() =>
                                         {
@@ -1145,22 +1145,22 @@ namespace SyteNor
                             //Journal
                             else if (SFolder.ContainerClass == "IPF.Journal")
                             {
-                                MapiJournal mapiContact = (MapiJournal)message.ToMapiMessageItem();
+                                MapiJournal mapiJournal = (MapiJournal)message.ToMapiMessageItem();
 
                                 MemoryStream stream = new MemoryStream();
 
-                                mapiContact.Save(stream);
+                                mapiJournal.Save(stream);
 
                                 mailMessage = MailMessage.Load(stream);
                             }
                             //Note
                             else if (SFolder.ContainerClass == "IPF.StickyNote")
                             {
-                                MapiNote mapiContact = (MapiNote)message.ToMapiMessageItem();
+                                MapiNote mapiNote = (MapiNote)message.ToMapiMessageItem();
 
                                 MemoryStream stream = new MemoryStream();
 
-                                mapiContact.Save(stream, NoteSaveFormat.Msg);
+                                mapiNote.Save(stream, NoteSaveFormat.Msg);
 
                                 mailMessage = MailMessage.Load(stream);
                             }
@@ -1565,22 +1565,22 @@ namespace SyteNor
                             //Journal
                             else if (SFolder.ContainerClass == "IPF.Journal")
                             {
-                                MapiJournal mapiContact = (MapiJournal)message.ToMapiMessageItem();
+                                MapiJournal mapiJournal = (MapiJournal)message.ToMapiMessageItem();
 
                                 MemoryStream stream = new MemoryStream();
 
-                                mapiContact.Save(stream);
+                                mapiJournal.Save(stream);
 
                                 mailMessage = MailMessage.Load(stream);
                             }
                             //Note
                             else if (SFolder.ContainerClass == "IPF.StickyNote")
                             {
-                                MapiNote mapiContact = (MapiNote)message.ToMapiMessageItem();
+                                MapiNote mapiNote = (MapiNote)message.ToMapiMessageItem();
 
                                 MemoryStream stream = new MemoryStream();
 
-                                mapiContact.Save(stream, NoteSaveFormat.Msg);
+                                mapiNote.Save(stream, NoteSaveFormat.Msg);
 
                                 mailMessage = MailMessage.Load(stream);
                             }
@@ -2018,9 +2018,9 @@ namespace SyteNor
 
                         string Birthday = contact.Events.Birthday.Date != DateTime.MinValue.Date ? contact.Events.Birthday.Date.ToShortDateString() : "";
 
-                        string strargument = string.Join(",", new object[] { contact.NameInfo.GivenName, contact.NameInfo.MiddleName, contact.NameInfo.Surname, contact.ProfessionalInfo.Title, contact.NameInfo.Initials, contact.PersonalInfo.BusinessHomePage, contact.PersonalInfo.Gender, Birthday, contact.Events.WeddingAnniversary.Date, contact.ProfessionalInfo.OfficeLocation, contact.PersonalInfo.Language, contact.PersonalInfo.FreeBusyLocation, contact.Body, contact.ElectronicAddresses.Email1.EmailAddress, contact.ElectronicAddresses.Email2.EmailAddress, contact.ElectronicAddresses.Email3.EmailAddress, contact.Telephones.PrimaryTelephoneNumber, contact.Telephones.HomeTelephoneNumber, contact.Telephones.Home2TelephoneNumber, contact.Telephones.MobileTelephoneNumber, contact.Telephones.PagerTelephoneNumber, contact.ElectronicAddresses.HomeFax.FaxNumber, contact.PhysicalAddresses.HomeAddress.Address, contact.PhysicalAddresses.HomeAddress.Street, contact.PhysicalAddresses.HomeAddress.PostOfficeBox, contact.PhysicalAddresses.HomeAddress.City, contact.PhysicalAddresses.HomeAddress.StateOrProvince, contact.PhysicalAddresses.HomeAddress.PostalCode, contact.PhysicalAddresses.HomeAddress.CountryCode, contact.PersonalInfo.SpouseName, contact.PersonalInfo.Children, contact.ProfessionalInfo.ManagerName, contact.ProfessionalInfo.Assistant, contact.PersonalInfo.ReferredByName, contact.Telephones.CompanyMainTelephoneNumber, contact.Telephones.BusinessTelephoneNumber, contact.Telephones.Business2TelephoneNumber, contact.ElectronicAddresses.BusinessFax.FaxNumber, contact.Telephones.AssistantTelephoneNumber, contact.Companies, contact.ProfessionalInfo.Title, contact.ProfessionalInfo.DepartmentName, contact.ProfessionalInfo.OfficeLocation, contact.PersonalInfo.OrganizationalIdNumber, contact.ProfessionalInfo.Profession, contact.PersonalInfo.Account, contact.PhysicalAddresses.WorkAddress.Address, contact.PhysicalAddresses.WorkAddress.Street, contact.PhysicalAddresses.WorkAddress.PostOfficeBox, contact.PhysicalAddresses.WorkAddress.City, contact.PhysicalAddresses.WorkAddress.StateOrProvince, contact.PhysicalAddresses.WorkAddress.PostalCode, contact.PhysicalAddresses.WorkAddress.Country, contact.Telephones.OtherTelephoneNumber, contact.PhysicalAddresses.OtherAddress.Address, contact.PhysicalAddresses.OtherAddress.Street, contact.PhysicalAddresses.OtherAddress.PostOfficeBox, contact.PhysicalAddresses.OtherAddress.City, contact.PhysicalAddresses.OtherAddress.StateOrProvince, contact.PhysicalAddresses.OtherAddress.PostalCode, contact.PhysicalAddresses.OtherAddress.Country, contact.Telephones.CallbackTelephoneNumber, contact.Telephones.CarTelephoneNumber, contact.Telephones.IsdnNumber, contact.Telephones.TtyTddPhoneNumber, contact.Telephones.TelexNumber, contact.OtherFields.UserField1, contact.OtherFields.UserField2, contact.OtherFields.UserField3, contact.OtherFields.UserField4, contact.Mileage, contact.PersonalInfo.Hobbies, contact.Billing, contact.Sensitivity, contact.Categories }.Select(CsvField));
+                        string csvLine = string.Join(",", new object[] { contact.NameInfo.GivenName, contact.NameInfo.MiddleName, contact.NameInfo.Surname, contact.ProfessionalInfo.Title, contact.NameInfo.Initials, contact.PersonalInfo.BusinessHomePage, contact.PersonalInfo.Gender, Birthday, contact.Events.WeddingAnniversary.Date, contact.ProfessionalInfo.OfficeLocation, contact.PersonalInfo.Language, contact.PersonalInfo.FreeBusyLocation, contact.Body, contact.ElectronicAddresses.Email1.EmailAddress, contact.ElectronicAddresses.Email2.EmailAddress, contact.ElectronicAddresses.Email3.EmailAddress, contact.Telephones.PrimaryTelephoneNumber, contact.Telephones.HomeTelephoneNumber, contact.Telephones.Home2TelephoneNumber, contact.Telephones.MobileTelephoneNumber, contact.Telephones.PagerTelephoneNumber, contact.ElectronicAddresses.HomeFax.FaxNumber, contact.PhysicalAddresses.HomeAddress.Address, contact.PhysicalAddresses.HomeAddress.Street, contact.PhysicalAddresses.HomeAddress.PostOfficeBox, contact.PhysicalAddresses.HomeAddress.City, contact.PhysicalAddresses.HomeAddress.StateOrProvince, contact.PhysicalAddresses.HomeAddress.PostalCode, contact.PhysicalAddresses.HomeAddress.CountryCode, contact.PersonalInfo.SpouseName, contact.PersonalInfo.Children, contact.ProfessionalInfo.ManagerName, contact.ProfessionalInfo.Assistant, contact.PersonalInfo.ReferredByName, contact.Telephones.CompanyMainTelephoneNumber, contact.Telephones.BusinessTelephoneNumber, contact.Telephones.Business2TelephoneNumber, contact.ElectronicAddresses.BusinessFax.FaxNumber, contact.Telephones.AssistantTelephoneNumber, contact.Companies, contact.ProfessionalInfo.Title, contact.ProfessionalInfo.DepartmentName, contact.ProfessionalInfo.OfficeLocation, contact.PersonalInfo.OrganizationalIdNumber, contact.ProfessionalInfo.Profession, contact.PersonalInfo.Account, contact.PhysicalAddresses.WorkAddress.Address, contact.PhysicalAddresses.WorkAddress.Street, contact.PhysicalAddresses.WorkAddress.PostOfficeBox, contact.PhysicalAddresses.WorkAddress.City, contact.PhysicalAddresses.WorkAddress.StateOrProvince, contact.PhysicalAddresses.WorkAddress.PostalCode, contact.PhysicalAddresses.WorkAddress.Country, contact.Telephones.OtherTelephoneNumber, contact.PhysicalAddresses.OtherAddress.Address, contact.PhysicalAddresses.OtherAddress.Street, contact.PhysicalAddresses.OtherAddress.PostOfficeBox, contact.PhysicalAddresses.OtherAddress.City, contact.PhysicalAddresses.OtherAddress.StateOrProvince, contact.PhysicalAddresses.OtherAddress.PostalCode, contact.PhysicalAddresses.OtherAddress.Country, contact.Telephones.CallbackTelephoneNumber, contact.Telephones.CarTelephoneNumber, contact.Telephones.IsdnNumber, contact.Telephones.TtyTddPhoneNumber, contact.Telephones.TelexNumber, contact.OtherFields.UserField1, contact.OtherFields.UserField2, contact.OtherFields.UserField3, contact.OtherFields.UserField4, contact.Mileage, contact.PersonalInfo.Hobbies, contact.Billing, contact.Sensitivity, contact.Categories }.Select(CsvField));
 
-                        stringBuilder.AppendLine(strargument.Replace("\r\n, \r\n", "").Replace("\r\n", ""));
+                        stringBuilder.AppendLine(csvLine.Replace("\r\n, \r\n", "").Replace("\r\n", ""));
 
                         this.Invoke(new MethodInvoker(() =>
                         {
@@ -2084,9 +2084,9 @@ namespace SyteNor
                             }
                         }
 
-                        MapiCalendar mapiContact = (MapiCalendar)message.ToMapiMessageItem();
+                        MapiCalendar mapiCalendar = (MapiCalendar)message.ToMapiMessageItem();
 
-                        string fileName = mapiContact.Subject;
+                        string fileName = mapiCalendar.Subject;
 
                         if (fileName == "" || fileName == null)
                         {
@@ -2100,7 +2100,7 @@ namespace SyteNor
                             }
                         }
 
-                        mapiContact.Save(AppendFileNumberIfExists(path + "/" + fileName + ".ics", ".ics"), Aspose.Email.Mail.AppointmentSaveFormat.Ics);
+                        mapiCalendar.Save(AppendFileNumberIfExists(path + "/" + fileName + ".ics", ".ics"), Aspose.Email.Mail.AppointmentSaveFormat.Ics);
 
                         this.Invoke(new MethodInvoker(() =>
                         {
@@ -2874,7 +2874,7 @@ namespace SyteNor
                     labelProgress.Text = "[ Exporting Items Inside : " + folderInfo.DisplayName + " ]";
                 }));
 
-                MapiContact calAppointment = new MapiContact();
+                MapiContact mapiContact = new MapiContact();
 
                 foreach (MapiMessage message in folderInfo.EnumerateMapiMessages())
                 {
@@ -2893,9 +2893,9 @@ namespace SyteNor
 
                     try
                     {
-                        calAppointment = (MapiContact)message.ToMapiMessageItem();
+                        mapiContact = (MapiContact)message.ToMapiMessageItem();
 
-                        Client.CreateContact(calAppointment);
+                        Client.CreateContact(mapiContact);
 
                         this.Invoke(new MethodInvoker(() =>
                         {
@@ -2911,7 +2911,7 @@ namespace SyteNor
                         {
                             using (StreamWriter writer = new StreamWriter(LogFilePath, true))
                             {
-                                writer.WriteLine(DateTime.Now + ":: " + " Folder : Contacts" + ", Contact Name: " + calAppointment.NameInfo.DisplayName + ", Message Index : " + Count + ", Error : " + ex.Message);
+                                writer.WriteLine(DateTime.Now + ":: " + " Folder : Contacts" + ", Contact Name: " + mapiContact.NameInfo.DisplayName + ", Message Index : " + Count + ", Error : " + ex.Message);
                             }
                         }
                     }
