@@ -20,7 +20,7 @@ namespace SyteNor
         #region variables and properties
 
         string DestinationPath;
-        string NammingConvention;
+        string NamingConvention;
         string Format;
         bool DateFilter;
         DateTime From;
@@ -115,11 +115,11 @@ namespace SyteNor
         }
 
 
-        public ExportProgress(TreeView treeViewMail, string namming, string path, string format, bool datefilter, DateTime from, DateTime to, string option, bool createLogs, string logFilePath, bool demo)
+        public ExportProgress(TreeView treeViewMail, string naming, string path, string format, bool datefilter, DateTime from, DateTime to, string option, bool createLogs, string logFilePath, bool demo)
         {
             InitializeComponent();
             TreeViewMail.Nodes.Add((TreeNode)treeViewMail.Nodes[0].Clone());
-            NammingConvention = namming;
+            NamingConvention = naming;
             DestinationPath = path;
             Format = format;
             DateFilter = datefilter;
@@ -2735,7 +2735,7 @@ namespace SyteNor
 
             string sender = ToFileName(message.SentRepresentingName);
 
-            switch (NammingConvention)
+            switch (NamingConvention)
             {
                 case "Subject":
                     SaveAs(message, DestinationPath + "/" + subject, Format);
