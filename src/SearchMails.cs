@@ -67,36 +67,36 @@ namespace SyteNor
                 // True when none of the date, read, unread or attachment filters is set. The
                 // empty-text checks below only apply then. With any of those filters on, an empty
                 // text box is searched as is, and Contains("") matches every message.
-                bool chks= (!this.rbtnDateRange.Checked && !this.cbxRead.Checked && !this.cbxUnread.Checked && !this.cbxHasAttachments.Checked);
+                bool noFilters = (!this.rbtnDateRange.Checked && !this.cbxRead.Checked && !this.cbxUnread.Checked && !this.cbxHasAttachments.Checked);
 
-                if ((!this.rbtnTo.Checked && !this.rbtnFrom.Checked && !this.rbtnSubject.Checked && !this.rbtnBody.Checked) && chks) 
+                if ((!this.rbtnTo.Checked && !this.rbtnFrom.Checked && !this.rbtnSubject.Checked && !this.rbtnBody.Checked) && noFilters) 
                 {
                     MessageBox.Show("Please Select A Search Criteria!", "Message", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     this.buttonSearch.Enabled = true;
                     return;
                 }
-                else if (this.rbtnTo.Checked && this.TO.Text == "" && chks)
+                else if (this.rbtnTo.Checked && this.TO.Text == "" && noFilters)
                 {
                     MessageBox.Show("Please enter value for To Field!", "Message", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     this.TO.Focus();
                     this.buttonSearch.Enabled = true;
                     return;
                 }
-                else if (this.rbtnFrom.Checked && this.From.Text == "" && chks)
+                else if (this.rbtnFrom.Checked && this.From.Text == "" && noFilters)
                 {
                     MessageBox.Show("Please enter value for From Field!", "Message", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     this.From.Focus();
                     this.buttonSearch.Enabled = true;
                     return;
                 }
-                else if (this.rbtnSubject.Checked && this.Subject.Text == "" && chks)
+                else if (this.rbtnSubject.Checked && this.Subject.Text == "" && noFilters)
                 {
                     MessageBox.Show("Please enter value for Subject Field!", "Message", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     this.Subject.Focus();
                     this.buttonSearch.Enabled = true;
                     return;
                 }
-                else if (this.rbtnBody.Checked && this.Body.Text == "" && chks)
+                else if (this.rbtnBody.Checked && this.Body.Text == "" && noFilters)
                 {
                     MessageBox.Show("Please enter value for Body Field!", "Message", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     this.Body.Focus();
@@ -190,10 +190,7 @@ namespace SyteNor
                     {
                         Aspose.Email.Outlook.Pst.FolderInfo myFolder = pst.GetFolderById(((FolderInfo)Node.Tag).EntryId);
 
-                        var MessageList =
-                                from MapiMessage message in myFolder.EnumerateMapiMessages()
-                                select message;
-                        foreach (var message in MessageList)
+                        foreach (MapiMessage message in myFolder.EnumerateMapiMessages())
                         {
                             try
                             {
@@ -213,9 +210,9 @@ namespace SyteNor
                                 }
                                 // An unchecked filter passes every message. Read and Unread are
                                 // never both checked, because each box clears the other.
-                                ReadCheck = (!this.cbxRead.Checked || message.Flags.HasFlag(MapiMessageFlags.MSGFLAG_READ) ? true : false);
-                                NonReadCheck = (!this.cbxUnread.Checked || !message.Flags.HasFlag(MapiMessageFlags.MSGFLAG_READ) ? true : false);
-                                AttachmentCheck = (!this.cbxHasAttachments.Checked || EmailMsg.Attachments.Count > 0 ? true : false);
+                                ReadCheck = (!this.cbxRead.Checked || message.Flags.HasFlag(MapiMessageFlags.MSGFLAG_READ));
+                                NonReadCheck = (!this.cbxUnread.Checked || !message.Flags.HasFlag(MapiMessageFlags.MSGFLAG_READ));
+                                AttachmentCheck = (!this.cbxHasAttachments.Checked || EmailMsg.Attachments.Count > 0);
                                 // With no other field chosen, the final branch searches the body.
                                 if (this.rbtnTo.Checked)
                                 {
@@ -737,9 +734,9 @@ namespace SyteNor
                 if (m.Success)
                 {
                     space = string.Empty;
-                    string g = m.Groups[1].Captures[0].Value;
-                    fileNumber = int.Parse(g);
-                    baseFileName = baseFileName.Replace("(" + g + ")", "");
+                    string indexString = m.Groups[1].Captures[0].Value;
+                    fileNumber = int.Parse(indexString);
+                    baseFileName = baseFileName.Replace("(" + indexString + ")", "");
                 }
                 do
                 {
