@@ -1123,11 +1123,9 @@ namespace SyteNor
                             {
                                 calAppointment = (MapiCalendar)message.ToMapiMessageItem();
 
-                                MapiCalendar calAppointment2 = (MapiCalendar)message.ToMapiMessageItem();
-
                                 MemoryStream stream = new MemoryStream();
 
-                                calAppointment2.Save(stream, AppointmentSaveFormat.Msg);
+                                calAppointment.Save(stream, AppointmentSaveFormat.Msg);
 
                                 mailMessage = MailMessage.Load(stream);
                             }
@@ -1543,11 +1541,9 @@ namespace SyteNor
                             {
                                 calAppointment = (MapiCalendar)message.ToMapiMessageItem();
 
-                                MapiCalendar calAppointment2 = (MapiCalendar)message.ToMapiMessageItem();
-
                                 MemoryStream stream = new MemoryStream();
 
-                                calAppointment2.Save(stream, AppointmentSaveFormat.Msg);
+                                calAppointment.Save(stream, AppointmentSaveFormat.Msg);
 
                                 mailMessage = MailMessage.Load(stream);
                             }
@@ -3038,8 +3034,6 @@ namespace SyteNor
                     ProgressExport.Value = 0;
                     labelProgress.Text = "[ Exporting Items Inside : " + folderInfo.DisplayName + " ]";
                 }));
-
-                MapiCalendar calAppointment = new MapiCalendar();
 
                 foreach (MapiMessage message in folderInfo.EnumerateMapiMessages())
                 {
