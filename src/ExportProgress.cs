@@ -1892,11 +1892,6 @@ namespace SyteNor
 
             if (folderInfo.ContentCount > 0)
             {
-                this.Invoke(new MethodInvoker(() =>
-                {
-                    ProgressExport.Maximum = Demo && folderInfo.ContentCount > 25 ? 25 : folderInfo.ContentCount;
-                }));
-
                 foreach (MapiMessage message in folderInfo.EnumerateMapiMessages())
                 {
                     try
@@ -2063,11 +2058,6 @@ namespace SyteNor
 
             if (folderInfo.ContentCount > 0)
             {
-                this.Invoke(new MethodInvoker(() =>
-                {
-                    ProgressExport.Maximum = Demo && folderInfo.ContentCount > 25 ? 25 : folderInfo.ContentCount;
-                }));
-
                 foreach (MapiMessage message in folderInfo.EnumerateMapiMessages())
                 {
                     try
